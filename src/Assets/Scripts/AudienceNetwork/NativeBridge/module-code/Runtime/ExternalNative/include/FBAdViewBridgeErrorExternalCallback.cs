@@ -1,0 +1,6 @@
+using AOT;
+using UnityEngine;
+namespace AudienceNetwork
+{
+internal delegate void FBAdViewBridgeErrorExternalCallback(int uniqueId, string error);
+}

@@ -1,0 +1,6 @@
+using AOT;
+using UnityEngine;
+namespace AudienceNetwork
+{
+internal delegate void FBInterstitialAdBridgeErrorExternalCallback(int uniqueId, string error);
+}

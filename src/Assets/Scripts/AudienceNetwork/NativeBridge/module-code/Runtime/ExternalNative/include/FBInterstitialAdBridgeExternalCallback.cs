@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+namespace AudienceNetwork
+{
+internal delegate void FBInterstitialAdBridgeExternalCallback(Int32 uniqueId);
+}

@@ -1,0 +1,7 @@
+using AOT;
+using UnityEngine;
+namespace AudienceNetwork
+{
+public delegate void FBNativeAdBridgeErrorCallback(string error);
+
+}

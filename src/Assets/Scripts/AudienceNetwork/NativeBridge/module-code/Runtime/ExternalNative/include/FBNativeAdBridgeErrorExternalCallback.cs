@@ -1,0 +1,6 @@
+using AOT;
+using UnityEngine;
+namespace AudienceNetwork
+{
+internal delegate void FBNativeAdBridgeErrorExternalCallback(int uniqueId, string error);
+}

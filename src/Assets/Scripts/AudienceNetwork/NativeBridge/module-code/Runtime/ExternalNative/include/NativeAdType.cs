@@ -1,0 +1,9 @@
+using UnityEngine;
+namespace AudienceNetwork
+{
+internal enum NativeAdType
+{
+  NativeAd,
+  NativeBannerAd,
+}
+}

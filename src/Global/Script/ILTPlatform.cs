@@ -1,0 +1,6 @@
+internal interface ILTPlatform
+{
+	void Init ();
+	void GoToMarket ();
+	bool CheckInstalled( string packageName );
+}
