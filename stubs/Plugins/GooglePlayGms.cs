@@ -1,0 +1,13 @@
+// Stand-in for the Google Play services Java bindings that ResultCallbacks.cs names: plain types, nothing calls them.
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public class Status { }
+    public class PendingResult<R> { }
+    public class GoogleApiClient { }
+}
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public class PlayerStats { }
+    public class Stats_LoadPlayerStatsResultObject { }
+}
