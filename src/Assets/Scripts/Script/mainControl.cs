@@ -222,7 +222,7 @@ public class mainControl : MonoBehaviour
             }
         }
 
-        if (m_canvas.GetComponent<RollyCanvas>().getPlayer().gameObject.activeSelf&&Global.runTag)
+        if (m_canvas.GetComponent<RollyCanvas>().getPlayer().gameObject.activeSelf&&Global.runTag&&Time.timeScale > 0)
         {
             audio_resource.clip = bgAudio[1];
             if (!audio_resource.isPlaying)

@@ -513,7 +513,7 @@ public class playLayerControl : MonoBehaviour {
 
 
 
-    void OnDisbale()
+    void OnDisable()
     {
         _count = 0;
     }
