@@ -1,8 +1,10 @@
 // Stand-in for the Unity player on the phone: launches SpaceVortexScene and plays it at 50 frames a second,
 // driven by typed commands, one a line, from stdin or from the file named on the command line (see README.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,12 +20,21 @@ public class Player
         return 0;
     }
 
-    // A new launch: the game's statics as at start, PlayerPrefs from the file, the scene loaded.
+    static Dictionary<FieldInfo, object> s_startStatics;
+
+    // A new launch: the game's statics as at start (as a new process would have them), PlayerPrefs from the file,
+    // the scene loaded.
     public Player(string prefsPath)
     {
         Engine.Reset(prefsPath);
-        foreach (Type t in typeof(Global).Assembly.GetTypes())
-            if (t.TypeInitializer != null && !t.ContainsGenericParameters) t.TypeInitializer.Invoke(null, null);
+        if (s_startStatics == null)
+        {
+            s_startStatics = new Dictionary<FieldInfo, object>();
+            foreach (Type t in typeof(Global).Assembly.GetTypes())
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters) s_startStatics[f] = f.GetValue(null);
+        }
+        foreach (KeyValuePair<FieldInfo, object> start in s_startStatics) start.Key.SetValue(null, start.Value);
         Engine.LoadScene(SpaceVortexScene.Build);
     }
 
