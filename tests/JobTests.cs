@@ -189,8 +189,9 @@ public class JobTests
         Assert.Equal(9, Game.Find("Canvas/shopLayer/img_center/ScrollView/page_1").transform.childCount);
         g.Run("drag Canvas/shopLayer/img_center/ScrollView -400");
         Assert.True(Game.Find("Canvas/shopLayer/toggle_panel").transform.GetChild(2).GetComponent<UnityEngine.UI.Toggle>().isOn);
-        g.Run("drag Canvas/shopLayer/img_center/ScrollView 400");
+        g.Run("tap Canvas/shopLayer/img_top/btn_back\nwait 1\ntap Canvas/beginLayer/opGroup/btn_shop");
         Assert.True(Game.Find("Canvas/shopLayer/toggle_panel").transform.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn);
+        Assert.Equal(0, Game.Find("Canvas/shopLayer/img_center/ScrollView/page_0").transform.localPosition.x);
 
         g.Run("tap Canvas/shopLayer/img_bottom/btn_adv\nwait 0.1");
         Assert.Equal("600", Game.Text("Canvas/shopLayer/img_top/txt_diamond"));
