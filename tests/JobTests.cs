@@ -249,7 +249,6 @@ public class JobTests
         Assert.Matches("initialized\\s+\\S+ progression Start Space Vortex", g.Log);
         g.StartRun(5);
         g.Run("hit xwcj_cj_p_01\nwait 4");
-        System.IO.File.WriteAllText("/tmp/j11.log", g.Log + "\nSCORE " + Global.score);
         Assert.Contains("progression Complete Space Vortex score " + Global.score, g.Log);
     }
 
