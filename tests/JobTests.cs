@@ -42,7 +42,7 @@ public class JobTests
         Assert.True(Game.Get<AudioSource>(Plane).mute);
 
         var sphere = Game.Get<SphereControl>(Plane);
-        Game.Get<beginLayerControl>("Canvas/beginLayer").FinishedTip();
+        g.Run("send FinishedTip Canvas/beginLayer");
         Assert.True(Game.Shown("Canvas/beginLayer/ok_tip"));
         Assert.False(sphere.getGameState());
         g.Run("tap Canvas/beginLayer/ok_tip/ok\nwait 0.5");
@@ -257,7 +257,7 @@ public class JobTests
     {
         using var g = new Game();
         g.Run("wait 3.5");
-        Camera.main.GetComponent<cameraFollow>().handleCamera();
+        g.Run("send handleCamera Main Camera");
         Assert.Equal(40, Camera.main.fieldOfView);
         g.Run("wait 0.4");
         Assert.Equal(40, Camera.main.fieldOfView);

@@ -80,6 +80,11 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)Engine.AddComponent(this, typeof(T)); }
 
+        public void SendMessage(string methodName)
+        {
+            foreach (Component c in m_components.ToArray()) if (c is MonoBehaviour) Engine.Call(c, methodName);
+        }
+
         public static GameObject Find(string name)
         {
             foreach (GameObject root in Engine.s_roots.ToArray())

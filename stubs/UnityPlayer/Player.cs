@@ -62,6 +62,7 @@ public class Player
         Console.WriteLine("> " + line);
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         Func<int, float> num = i => float.Parse(w[i], CultureInfo.InvariantCulture);
+        Func<int, string> rest = i => string.Join(" ", w, i, w.Length - i);
         switch (w[0])
         {
             case "seed": UnityEngine.Random.InitState((int)num(1)); break;
@@ -71,7 +72,8 @@ public class Player
             case "tap": Shown(w[1], go => Engine.Click(go)); break;
             case "drag": Shown(w[1], go => Engine.Drag(go, num(2))); break;
             case "hit": Hit(w[1]); break;
-            case "show": Show(Find(w.Length > 1 ? w[1] : "Canvas")?.transform, 0); break;
+            case "send": Shown(rest(2), go => go.SendMessage(w[1])); break;
+            case "show": Show(Find(w.Length > 1 ? rest(1) : "Canvas")?.transform, 0); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
     }
@@ -129,6 +131,8 @@ public class Player
         string line = new string(' ', 2 * depth) + t.name;
         Text text = t.GetComponent<Text>();
         if (text != null) line += " \"" + text.text + "\"";
+        Camera camera = t.GetComponent<Camera>();
+        if (camera != null) line += " fov=" + camera.fieldOfView.ToString("0.##", CultureInfo.InvariantCulture);
         Image image = t.GetComponent<Image>();
         if (image != null && image.sprite != null) line += " [" + image.sprite.name + "]";
         if (image != null && image.fillAmount < 1) line += " fill=" + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
