@@ -68,6 +68,12 @@ public class JobTests
         Vector3 before = Game.Find(Plane).transform.position;
         g.Run("swipe 540 960 -300");
         Assert.True(Game.Find(Plane).transform.position.x - before.x < -0.1f);
+        // A ring and a tunnel segment just behind the camera, a little off the track's axis, are passed and hidden.
+        Transform ring = Game.Find("Plane").transform.GetChild(0), segment = Game.Find("Plane").transform.GetChild(1);
+        ring.position = segment.position = new Vector3(0, 0.05f, Game.CameraZ - 0.5f);
+        g.Run("wait 0.1");
+        Assert.False(ring.gameObject.activeSelf);
+        Assert.False(segment.gameObject.activeSelf);
         g.Run("wait 8");
         Assert.True(Game.CameraZ > z + 25);
         Assert.True(Game.Find("Plane").transform.childCount > 10);

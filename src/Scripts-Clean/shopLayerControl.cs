@@ -162,7 +162,7 @@ public class shopLayerControl : MonoBehaviour
 
         if (diamond >= Convert.ToInt16(shopList[cur_unlcok_shop_index].buy))
         {
-            PlayerPrefs.SetInt("Diamond",diamond-500);
+            PlayerPrefs.SetInt("Diamond",diamond-Convert.ToInt16(shopList[cur_unlcok_shop_index].buy));
             setAllLockNotChoose();
             setAllUnlockNotChoosed();
             setChoosed(curChoosedLock, cur_unlcok_shop_index);

@@ -46,6 +46,8 @@ namespace AudienceNetwork
             if (InterstitialAdDidClose != null) InterstitialAdDidClose();
             return true;
         }
+
+        public void Dispose() { Debug.Log("[AudienceNetwork] interstitial " + m_placementId + " disposed"); }
     }
 
     public class RewardedVideoAd
@@ -53,6 +55,7 @@ namespace AudienceNetwork
         readonly string m_placementId;
         public FBRewardedVideoAdBridgeCallback RewardedVideoAdDidLoad;
         public FBRewardedVideoAdBridgeCallback RewardedVideoAdComplete;
+        public FBRewardedVideoAdBridgeCallback RewardedVideoAdDidClose;
         public FBRewardedVideoAdBridgeErrorCallback RewardedVideoAdDidFailWithError;
 
         public RewardedVideoAd(string placementId) { m_placementId = placementId; }
@@ -66,7 +69,10 @@ namespace AudienceNetwork
         {
             Debug.Log("[AudienceNetwork] rewarded video " + m_placementId + " watched, closed");
             if (RewardedVideoAdComplete != null) RewardedVideoAdComplete();
+            if (RewardedVideoAdDidClose != null) RewardedVideoAdDidClose();
             return true;
         }
+
+        public void Dispose() { Debug.Log("[AudienceNetwork] rewarded video " + m_placementId + " disposed"); }
     }
 }

@@ -82,6 +82,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = MathF.PI;
         public static float Sin(float f) { return MathF.Sin(f); }
         public static float Cos(float f) { return MathF.Cos(f); }
         public static float Floor(float f) { return MathF.Floor(f); }

@@ -526,7 +526,7 @@ public class PlaneControl : MonoBehaviour
 
         float dot = Vector3.Dot(camTransform.forward, dir);
 
-        if (dot > -1 && viewPos.x >= 0 && viewPos.x <= 1 && viewPos.y >= 0 && viewPos.y <= 1)
+        if (dot > 0 && viewPos.x >= 0 && viewPos.x <= 1 && viewPos.y >= 0 && viewPos.y <= 1)
             return true;
         else
             return false;

@@ -65,9 +65,11 @@ namespace MainGame
             {
                 if (onFinished != null) onFinished();
             };
+            ad.RewardedVideoAdDidClose = () => ad.Dispose();
             ad.RewardedVideoAdDidFailWithError = error =>
             {
                 Debug.Log("RewardedVideoAd failed: " + error);
+                ad.Dispose();
                 if (onFailed != null) onFailed();
             };
             ad.LoadAd();
@@ -84,11 +86,13 @@ namespace MainGame
             ad.InterstitialAdDidLoad = () => ad.Show();
             ad.InterstitialAdDidClose = () =>
             {
+                ad.Dispose();
                 if (onClosed != null) onClosed();
             };
             ad.InterstitialAdDidFailWithError = error =>
             {
                 Debug.Log("InterstitialAd failed: " + error);
+                ad.Dispose();
                 if (onClosed != null) onClosed();
             };
             ad.LoadAd();

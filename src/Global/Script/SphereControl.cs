@@ -92,6 +92,10 @@ public class SphereControl : MonoBehaviour {
 		temp = 0;
 	}
 	void Update () {
+		if (Time.timeScale > 0) {
+			countPos ();
+			FingerSwipe ();
+		}
 		audio_resource.mute =System.Convert.ToBoolean (PlayerPrefs.GetInt ("mute"));
 		if (Global.count > temp) {
 			audio_resource.clip = effectAudio [5];
@@ -105,8 +109,6 @@ public class SphereControl : MonoBehaviour {
 	void LateUpdate(){
 	}
 	void FixedUpdate () {
-		countPos ();
-		FingerSwipe ();
 	}
 
 	private void countPos(){
@@ -221,8 +223,8 @@ public class SphereControl : MonoBehaviour {
 
 	private void setPosition(){
 		transform.parent.eulerAngles = new Vector3 (0.0f, 0.0f, m_angel + 90); 
-		float x = m_centerPos.x + radius * Mathf.Cos (m_angel * 3.14f / 180);
-		float y = m_centerPos.y + radius * Mathf.Sin (m_angel * 3.14f / 180);
+		float x = m_centerPos.x + radius * Mathf.Cos (m_angel * Mathf.PI / 180);
+		float y = m_centerPos.y + radius * Mathf.Sin (m_angel * Mathf.PI / 180);
 		transform.position =new Vector3 (x, y, transform.position.z);
 		Global.moveCount++;
 	}

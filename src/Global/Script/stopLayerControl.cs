@@ -33,7 +33,8 @@ public class stopLayerControl : MonoBehaviour {
 			HandleDisplay ();
 			OnFinisedResume ();
 		} else {
-			MainGame.ADManager.instance.ShowRewardAds (OnFinisedResume, null);
+			StopCoroutine ("startProgress");
+			MainGame.ADManager.instance.ShowRewardAds (OnFinisedResume, () => StartCoroutine ("startProgress"));
 		}
 	}
 

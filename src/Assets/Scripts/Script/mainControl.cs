@@ -98,6 +98,7 @@ public class mainControl : MonoBehaviour
     {
         Global.gCount = 0;
         count_plane = 0;
+        count_reward_daimond = 0;
         m_count = 0;
 
         z = 12.4f;
