@@ -119,7 +119,7 @@ public class JobTests
         using var g = new Game();
         g.StartRun(6);
         g.Run("hit xwcj_cj_p_01");
-        GameObject ring = Game.Get<SphereControl>(Plane).getCollierParent();
+        GameObject ring = Game.Get<SphereControl>(Plane).getColliderParent();
         g.Run("wait 1");
         Assert.True(Game.Shown("Canvas/stopLayer"));
         Assert.True(Game.Get<UnityEngine.UI.Image>("Canvas/stopLayer/btn_adv/progress_bar").fillAmount > 0);

@@ -113,7 +113,7 @@ public class RuleTests
         play.TimeTick(2f);
         float Y(string timer) { return Game.Find(Timers + timer).transform.localPosition.y; }
         Assert.Equal(new[] { 315f, 165f, 15f }, new[] { Y("PulseTime"), Y("SpeedTime"), Y("EnergyTime") });
-        Assert.False(Global.collierTag);
+        Assert.False(Global.colliderTag);
         Assert.False(Global.rotateTag);
         g.Run("wait 2.1");
         Assert.False(Game.Shown(Timers + "SpeedTime"));
@@ -125,7 +125,7 @@ public class RuleTests
         Assert.StartsWith("1.", Game.Text(Timers + "EnergyTime"));
         g.Run("wait 2");
         Assert.False(Game.Shown(Timers + "EnergyTime"));
-        Assert.True(Global.collierTag);
+        Assert.True(Global.colliderTag);
         Assert.True(Game.Shown(Plane + "/effect_hudun_bao"));
     }
 

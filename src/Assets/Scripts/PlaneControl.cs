@@ -7,7 +7,7 @@ using DG.Tweening;
 public class PlaneControl : MonoBehaviour
 {
 
-    private float angel;//障碍生成的角度
+    private float angle;//障碍生成的角度
 
     private float speed = 1.4f; //旋转速度
 
@@ -70,15 +70,15 @@ public class PlaneControl : MonoBehaviour
     /// <summary>
     /// 生成预制体砖块
     /// </summary>
-    /// <param name="angel"></param>
-    private void GenerateObj(float angel)
+    /// <param name="angle"></param>
+    private void GenerateObj(float angle)
     {
         GameObject tempGO = GameObject.Instantiate(m_cube);//实例化出的物体
         tempGO.GetComponent<Renderer>().material.SetColor("_EmissionColor", m_col);//发光色
         tempGO.GetComponent<Renderer>().material.color = new Color(0f, 0f, 0f, 0f);//主材质灰色
         tempGO.transform.parent = m_plane;//指定父物体
         tempGO.transform.localPosition = new Vector3(0, 0, 0);//重置砖块的本地坐标 --> 0,0,0
-        tempGO.transform.eulerAngles = new Vector3(angel, -90, 90);//指定角度
+        tempGO.transform.eulerAngles = new Vector3(angle, -90, 90);//指定角度
         tempGO.SetActive(true);
         tempGO.transform.localScale = new Vector3(0.0416f, 0.0702f, 0.0416f);//更改砖块大小
         m_obs.Add(tempGO);//砖块加入到集合
@@ -90,17 +90,17 @@ public class PlaneControl : MonoBehaviour
     /// <returns></returns>
     IEnumerator rotate_clock_wise()
     {
-        float cor_tag = 0.0f;
+        float rotated = 0.0f;
         while (Global.rotateTag && m_rotateTag)
         {
             if (_tag)
             {
                 //绕Z speed度
                 m_plane.Rotate(new Vector3(0, 0, speed), Space.World);//自转
-                cor_tag += speed;
+                rotated += speed;
                 if (m_obstacleTwo.gameObject.activeSelf)
                 {
-                    if (cor_tag >= 30)
+                    if (rotated >= 30)
                     {
                         _tag = false;
                         yield return new WaitForSecondsRealtime(0.003f);
@@ -109,7 +109,7 @@ public class PlaneControl : MonoBehaviour
                 }
                 else
                 {
-                    if (cor_tag >= 90)
+                    if (rotated >= 90)
                     {
                         _tag = false;
                         yield return new WaitForSecondsRealtime(0.003f);//自转停顿等待
@@ -122,8 +122,8 @@ public class PlaneControl : MonoBehaviour
             if (!_tag)
             {
                 m_plane.Rotate(new Vector3(0, 0, -speed), Space.World);
-                cor_tag -= speed;
-                if (cor_tag <= 0)
+                rotated -= speed;
+                if (rotated <= 0)
                 {
                     _tag = true;
                     yield return new WaitForSecondsRealtime(0.003f);
@@ -140,17 +140,17 @@ public class PlaneControl : MonoBehaviour
     /// <returns></returns>
     IEnumerator rotate_anti_clock_wise()
     {
-        float cor_tag = 0.0f;
+        float rotated = 0.0f;
         while (Global.rotateTag && m_rotateTag)
         {
             if (_tag_anti)
             {
                 //绕Z speed度
                 m_plane.Rotate(new Vector3(0, 0, -speed), Space.World);//自转
-                cor_tag -= speed;
+                rotated -= speed;
                 if (m_obstacleTwo.gameObject.activeSelf)
                 {
-                    if (cor_tag <= -30)
+                    if (rotated <= -30)
                     {
                         _tag_anti = false;
                         yield return new WaitForSecondsRealtime(0.003f);
@@ -160,7 +160,7 @@ public class PlaneControl : MonoBehaviour
                 }
                 else
                 {
-                    if (cor_tag <= -90)
+                    if (rotated <= -90)
                     {
                         _tag_anti = false;
                         yield return new WaitForSecondsRealtime(0.003f);//自转停顿等待
@@ -173,8 +173,8 @@ public class PlaneControl : MonoBehaviour
             if (!_tag_anti)
             {
                 m_plane.Rotate(new Vector3(0, 0, speed), Space.World);
-                cor_tag += speed;
-                if (cor_tag >= 0)
+                rotated += speed;
+                if (rotated >= 0)
                 {
                     _tag_anti = true;
                     yield return new WaitForSecondsRealtime(0.003f);
@@ -188,20 +188,20 @@ public class PlaneControl : MonoBehaviour
     /// <summary>
     /// 障碍物1
     /// </summary>
-    private void createObstatcleOne()
+    private void createObstacleOne()
     {
-        angel = 0;//障碍砖块摆放角度
-        while (angel < 67.5)
+        angle = 0;//障碍砖块摆放角度
+        while (angle < 67.5)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 180;
-        while (angel < 180 + 67.5)
+        angle = 180;
+        while (angle < 180 + 67.5)
         {
-            angel += 22.5f;
-            GenerateObj(angel);
+            angle += 22.5f;
+            GenerateObj(angle);
         }
     }
 
@@ -209,7 +209,7 @@ public class PlaneControl : MonoBehaviour
     /// <summary>
     /// 障碍物2
     /// </summary>
-    private void createObstatcleTwo()
+    private void createObstacleTwo()
     {
         m_obstacleTwo.SetActive(true);
         m_obstacleTwo.GetComponent<Renderer>().material.SetColor("_EmissionColor", m_col);//发光色
@@ -221,94 +221,94 @@ public class PlaneControl : MonoBehaviour
     /// <summary>
     /// 障碍物3
     /// </summary>
-    private void createObstatcleThree()
+    private void createObstacleThree()
     {
-        angel = 0;//障碍砖块摆放角度
-        while (angel < 360)
+        angle = 0;//障碍砖块摆放角度
+        while (angle < 360)
         {
-            angel += 90;
-            GenerateObj(angel);//生成砖块
+            angle += 90;
+            GenerateObj(angle);//生成砖块
         }
     }
 
     /// <summary>
     /// 障碍物4
     /// </summary>
-    private void createObstatcleFour()
+    private void createObstacleFour()
     {
-        angel = 0;//障碍砖块摆放角度
-        while (angel < 0 + 45)
+        angle = 0;//障碍砖块摆放角度
+        while (angle < 0 + 45)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 90;
-        while (angel < 90 + 45)
+        angle = 90;
+        while (angle < 90 + 45)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 180;
-        while (angel < 180 + 45)
+        angle = 180;
+        while (angle < 180 + 45)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 270;
-        while (angel < 270 + 45)
+        angle = 270;
+        while (angle < 270 + 45)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
     }
 
     /// <summary>
     /// 障碍物5
     /// </summary>
-    private void createObstatcleFive()
+    private void createObstacleFive()
     {
-        angel = 0;//障碍砖块摆放角度
-        while (angel < 180)
+        angle = 0;//障碍砖块摆放角度
+        while (angle < 180)
         {
-            angel += 60;
-            GenerateObj(angel);//生成砖块
+            angle += 60;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 250;
-        while (angel < 250 + 67.5)
+        angle = 250;
+        while (angle < 250 + 67.5)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
     }
 
     /// <summary>
     /// 障碍物6
     /// </summary>
-    private void createObstatcleSix()
+    private void createObstacleSix()
     {
-        angel = 0;//障碍砖块摆放角度
-        while (angel < 0 + 67.5)
+        angle = 0;//障碍砖块摆放角度
+        while (angle < 0 + 67.5)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 122.5f;
-        while (angel < 122.5f + 60)
+        angle = 122.5f;
+        while (angle < 122.5f + 60)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
 
-        angel = 242.5f;
-        while (angel < 242.5f + 60)
+        angle = 242.5f;
+        while (angle < 242.5f + 60)
         {
-            angel += 22.5f;
-            GenerateObj(angel);//生成砖块
+            angle += 22.5f;
+            GenerateObj(angle);//生成砖块
         }
     }
 
@@ -347,27 +347,27 @@ public class PlaneControl : MonoBehaviour
             var index = Random.Range(1, 7);//生成砖块的随机范围
             if (index == 1)
             {
-                createObstatcleOne();
+                createObstacleOne();
             }
             if (index == 2)
             {
-                createObstatcleTwo();
+                createObstacleTwo();
             }
             if (index == 3)
             {
-                createObstatcleThree();
+                createObstacleThree();
             }
             if (index == 4)
             {
-                createObstatcleFour();
+                createObstacleFour();
             }
             if (index == 5)
             {
-                createObstatcleFive();
+                createObstacleFive();
             }
             if (index == 6)
             {
-                createObstatcleSix();
+                createObstacleSix();
             }
             if (m_obstacleTwo.gameObject.activeSelf)
             {
@@ -429,77 +429,77 @@ public class PlaneControl : MonoBehaviour
     /// <summary>
     /// 比例
     /// </summary>
-    /// <param name="angel"></param>
-    private void ProduceProp(float angel)
+    /// <param name="angle"></param>
+    private void ProduceProp(float angle)
     {
         if (Global.count < 11)
         {
-            Produce_10(angel);
+            Produce_10(angle);
         }else if (Global.count < 21)
         {
-            Produce_20(angel);
+            Produce_20(angle);
         }
         else if (Global.count < 31)
         {
-            Produce_30(angel);
+            Produce_30(angle);
         }else if (Global.count >= 31)
         {
-            Produce_Big_30(angel);
+            Produce_Big_30(angle);
         }
     }
 
-    private void Produce_10(float angel)
+    private void Produce_10(float angle)
     {
         int temp = Random.Range(1, 20);
         if (temp >= 1 && temp < 10)
         {
-            GenerateProp(m_diamond, angel);//钻石10%
+            GenerateProp(m_diamond, angle);//钻石10%
         }else if (temp >= 10 && temp < 20)
         {
-            GenerateProp(m_energy, angel);//能量10%
+            GenerateProp(m_energy, angle);//能量10%
         }
     }
 
-    private void Produce_20(float angel)
+    private void Produce_20(float angle)
     {
-        Produce_10(angel);
+        Produce_10(angle);
     }
 
-    private void Produce_30(float angel)
+    private void Produce_30(float angle)
     {
         int temp = Random.Range(1, 40);
         if (temp >= 1 && temp < 10)
         {
-            GenerateProp(m_pulse, angel);//脉冲5%
+            GenerateProp(m_pulse, angle);//脉冲5%
         }
         else if (temp >= 10 && temp < 20)
         {
-            GenerateProp(m_diamond, angel);//钻石5%
+            GenerateProp(m_diamond, angle);//钻石5%
         }
         else if (temp >= 20 && temp < 40)
         {
-            GenerateProp(m_energy, angel);//能量10%
+            GenerateProp(m_energy, angle);//能量10%
         }
     }
 
-    private void Produce_Big_30(float angel)
+    private void Produce_Big_30(float angle)
     {
         int temp = Random.Range(1, 60);
         if (temp >= 1 && temp < 10)
         {
-            GenerateProp(m_pulse, angel);//脉冲5%
+            GenerateProp(m_pulse, angle);//脉冲5%
         }
         else if (temp >= 10 && temp < 20)
         {
-            GenerateProp(m_diamond, angel);//钻石5%
+            GenerateProp(m_diamond, angle);//钻石5%
         }
         else if (temp >= 20 && temp < 40)
         {
-            GenerateProp(m_speedup, angel);//加速10%
+            GenerateProp(m_speedup, angle);//加速10%
         }
         else if (temp >= 40 && temp < 60)
         {
-            GenerateProp(m_energy, angel);//能量10%
+            GenerateProp(m_energy, angle);//能量10%
         }
     }
 
@@ -507,8 +507,8 @@ public class PlaneControl : MonoBehaviour
     /// 生成道具
     /// </summary>
     /// <param name="prop"></param>
-    /// <param name="angel"></param>
-    private void GenerateProp(GameObject prop, float angel)
+    /// <param name="angle"></param>
+    private void GenerateProp(GameObject prop, float angle)
     {
         prop.SetActive(true);
     }

@@ -9,7 +9,7 @@ public class SphereControl : MonoBehaviour {
 	public bool m_down;
 	private Vector3 m_startPos = new Vector3 (0.0f, -0.32f, -0.46f);
 	private Vector3 m_centerPos = new Vector3 (0.0f, 0.0f,0.0f);
-	private float m_angel = -90;
+	private float m_angle = -90;
 	public GameObject m_canvas;
 	private bool m_gameStart = true;
 	private float radius = 0.32f;
@@ -24,8 +24,8 @@ public class SphereControl : MonoBehaviour {
 	public GameObject jiasu_qiliu;
 	public GameObject effect_hudun_bao;
 	public GameObject effect_reward_speed_up;
-	private GameObject m_collierObj;
-	private int temp = 0;
+	private GameObject m_colliderObj;
+	private int lastCount = 0;
 	private GameObject m_fj;
 	void Awake(){
 		m_fj = transform.Find ("feixingqi_01").gameObject;
@@ -42,15 +42,15 @@ public class SphereControl : MonoBehaviour {
 
 	void OnEnable(){
 		m_fj.SetActive (true);
-		m_angel = -90;
+		m_angle = -90;
 	}
 
 	public GameObject getFj(){
 		return m_fj;
 	}
 	Color splitString(string rgbString){
-		string[] split_as_one  = rgbString.Split ('_');
-		Color color = new Color (float.Parse (split_as_one [1]) / 255, float.Parse (split_as_one [2]) / 255, float.Parse (split_as_one [3]) / 255, 1);
+		string[] strArr  = rgbString.Split ('_');
+		Color color = new Color (float.Parse (strArr [1]) / 255, float.Parse (strArr [2]) / 255, float.Parse (strArr [3]) / 255, 1);
 		return color;
 	}
 
@@ -58,7 +58,7 @@ public class SphereControl : MonoBehaviour {
 		string matName = PlayerPrefs.GetString ("mat_route");
 		if(matName == null || matName == string.Empty)
 		{return;}
-		SetMateriaByName (matName);
+		SetMaterialByName (matName);
 		string texName = PlayerPrefs.GetString ("mat_type");
 		if (texName.Contains ("rgb_")) {
 			setAirPlaneColor (splitString (texName));
@@ -67,7 +67,7 @@ public class SphereControl : MonoBehaviour {
 			setAirPlaneTexture (tx);
 		}
 	}
-	public void SetMateriaByName(string matName)
+	public void SetMaterialByName(string matName)
 	{
 		var renderer = m_fj.GetComponent<Renderer>();
 		Material newMat = Resources.Load<Material>(matName);   
@@ -88,8 +88,8 @@ public class SphereControl : MonoBehaviour {
 		m_fj.SetActive (true);
 	}
 
-	public void setTemp(){
-		temp = 0;
+	public void resetLastCount(){
+		lastCount = 0;
 	}
 	void Update () {
 		if (Time.timeScale > 0) {
@@ -97,10 +97,10 @@ public class SphereControl : MonoBehaviour {
 			FingerSwipe ();
 		}
 		audio_resource.mute =System.Convert.ToBoolean (PlayerPrefs.GetInt ("mute"));
-		if (Global.count > temp) {
+		if (Global.count > lastCount) {
 			audio_resource.clip = effectAudio [5];
 			audio_resource.Play ();
-			temp = Global.count;
+			lastCount = Global.count;
 		}
 		
 	}
@@ -150,12 +150,12 @@ public class SphereControl : MonoBehaviour {
 					
 					m_endPos = Input.mousePosition;
 					if (m_startPos.x - m_endPos.x > 1.0f) {
-						m_angel =m_angel- (m_startPos.x - m_endPos.x) / 3;
+						m_angle =m_angle- (m_startPos.x - m_endPos.x) / 3;
 						setPosition ();
 					}
 					if (m_endPos.x - m_startPos.x > 1.0) {
 						//传进来操作值
-						m_angel =m_angel+ (m_endPos.x - m_startPos.x) / 3;
+						m_angle =m_angle+ (m_endPos.x - m_startPos.x) / 3;
 						setPosition ();
 					}
 					m_startPos = m_endPos;
@@ -202,12 +202,12 @@ public class SphereControl : MonoBehaviour {
 							m_canvas.GetComponent<RollyCanvas> ().getPlayer ().GetComponent<playLayerControl> ().IsDisplayBtnPause (true);
 							m_endPos = Input.GetTouch (0).position;
 							if (m_startPos.x - m_endPos.x > 1.0f) {
-								m_angel =m_angel- (m_startPos.x - m_endPos.x) / 3;
+								m_angle =m_angle- (m_startPos.x - m_endPos.x) / 3;
 								setPosition ();
 							}
 							if (m_endPos.x - m_startPos.x > 1.0) {
 								//传进来操作值
-								m_angel =m_angel+ (m_endPos.x - m_startPos.x) / 3;
+								m_angle =m_angle+ (m_endPos.x - m_startPos.x) / 3;
 								setPosition ();
 							}
 							m_startPos = m_endPos;
@@ -222,26 +222,26 @@ public class SphereControl : MonoBehaviour {
 	}
 
 	private void setPosition(){
-		transform.parent.eulerAngles = new Vector3 (0.0f, 0.0f, m_angel + 90); 
-		float x = m_centerPos.x + radius * Mathf.Cos (m_angel * Mathf.PI / 180);
-		float y = m_centerPos.y + radius * Mathf.Sin (m_angel * Mathf.PI / 180);
+		transform.parent.eulerAngles = new Vector3 (0.0f, 0.0f, m_angle + 90); 
+		float x = m_centerPos.x + radius * Mathf.Cos (m_angle * Mathf.PI / 180);
+		float y = m_centerPos.y + radius * Mathf.Sin (m_angle * Mathf.PI / 180);
 		transform.position =new Vector3 (x, y, transform.position.z);
 		Global.moveCount++;
 	}
 
 
-	public GameObject getCollierParent(){
-		return m_collierObj;
+	public GameObject getColliderParent(){
+		return m_colliderObj;
 	}
 
 	void OnTriggerEnter(Collider other){
-		if (other.name == "xwcj_cj_p_01" && Global.collierTag) {
+		if (other.name == "xwcj_cj_p_01" && Global.colliderTag) {
 			setGameStart (false);
 			m_down = false;
 			m_fj.SetActive (false);
 			dead_effect.SetActive (false);
 			dead_effect.SetActive (true);
-			m_collierObj = other.transform.parent.parent.gameObject;
+			m_colliderObj = other.transform.parent.parent.gameObject;
 			DeadHandle ();
 		}
 
@@ -319,7 +319,7 @@ public class SphereControl : MonoBehaviour {
 		Global.count = 0;
 		stopAllEffects ();
 		PlayerPrefs.SetInt ("Diamond", PlayerPrefs.GetInt ("Diamond") + (Global.diamond_count - Global.resumeDia));
-		m_angel = -90;
+		m_angle = -90;
 		m_canvas.GetComponent<RollyCanvas> ().getPlayer ().GetComponent<playLayerControl> ().IsDisplayBtnPause (false);
 		m_canvas.GetComponent<RollyCanvas> ().getPlayer ().GetComponent<playLayerControl> ().IsDisplayTime (false);
 		audio_resource.clip = effectAudio [4];
@@ -335,7 +335,7 @@ public class SphereControl : MonoBehaviour {
 		}else{
 			m_canvas.GetComponent<RollyCanvas> ().getStop().HandleDisplay ();
 		}
-		Global.collierTag = false;
+		Global.colliderTag = false;
 		Global.rotateTag = false;
 		Global.runTag = false;
 		transform.gameObject.SetActive (false);
@@ -360,7 +360,7 @@ public class SphereControl : MonoBehaviour {
 	public void setGameStart(bool isStart){
 		Debug.Log ("setGameStart");
 		m_gameStart = isStart;
-		Global.collierTag = isStart;
+		Global.colliderTag = isStart;
 	}
 
 	/// <summary>

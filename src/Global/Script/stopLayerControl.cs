@@ -31,10 +31,10 @@ public class stopLayerControl : MonoBehaviour {
 		Debug.Log ("OnAdv");
 		if (MainGame.ADManager.instance.isRemovedAds) {
 			HandleDisplay ();
-			OnFinisedResume ();
+			OnFinishedResume ();
 		} else {
 			StopCoroutine ("startProgress");
-			MainGame.ADManager.instance.ShowRewardAds (OnFinisedResume, () => StartCoroutine ("startProgress"));
+			MainGame.ADManager.instance.ShowRewardAds (OnFinishedResume, () => StartCoroutine ("startProgress"));
 		}
 	}
 
@@ -82,10 +82,10 @@ public class stopLayerControl : MonoBehaviour {
 		}
 	}
 
-	void OnFinisedResume(){
+	void OnFinishedResume(){
 		HandleDisplay ();
 		if (Global.resumeCount == 0) {
-			Destroy (Camera.main.GetComponent<cameraFollow> ().m_Sphere.GetComponent<SphereControl> ().getCollierParent ());
+			Destroy (Camera.main.GetComponent<cameraFollow> ().m_Sphere.GetComponent<SphereControl> ().getColliderParent ());
 			transform.parent.gameObject.GetComponent<RollyCanvas> ().getPlayer ().gameObject.SetActive (true);
 			transform.parent.gameObject.GetComponent<RollyCanvas> ().getPlayer ().IsDisplayOpt (false);
 			transform.parent.gameObject.GetComponent<RollyCanvas> ().getPlayer ().IsDisplayBest (false);

@@ -7,7 +7,7 @@ public class Global
 {
     public static bool rotateTag = true;
 
-    public static bool collierTag = true;
+    public static bool colliderTag = true;
     
 	public static int count = 0;
 	public static int gCount = 0;

@@ -79,7 +79,7 @@ public class RollyCanvas : MonoBehaviour {
     public void ResetState()
     {
         DestroyChild();
-        m_sphere.GetComponent<SphereControl>().setTemp();
+        m_sphere.GetComponent<SphereControl>().resetLastCount();
         m_sphere.GetComponent<SphereControl>().m_down =false;
         m_sphere.GetComponent<SphereControl>().effect_reward_speed_up.SetActive(false);
         Camera.main.GetComponent<cameraFollow>().ResetCameraAndSphere();

@@ -30,7 +30,7 @@ public class mainControl : MonoBehaviour
     float z =12.4f;
 
     int count_plane=0;
-    int count_reward_daimond = 0;
+    int count_reward_diamond = 0;
     int chushi_count = 0;
 
     private int m_count=0;
@@ -98,7 +98,7 @@ public class mainControl : MonoBehaviour
     {
         Global.gCount = 0;
         count_plane = 0;
-        count_reward_daimond = 0;
+        count_reward_diamond = 0;
         m_count = 0;
 
         z = 12.4f;
@@ -112,16 +112,16 @@ public class mainControl : MonoBehaviour
 
     GameObject instancePlane_obj(GameObject PlaneChild)
     {
-        GameObject m_go = Instantiate(PlaneChild);
+        GameObject go = Instantiate(PlaneChild);
 
-        m_go.transform.position = new Vector3(0, 0, z);
-        m_go.transform.parent = m_plane.transform;
+        go.transform.position = new Vector3(0, 0, z);
+        go.transform.parent = m_plane.transform;
 
-        m_go.SetActive(true);
+        go.SetActive(true);
 
         z = z + 0.9f;
 
-        return m_go;
+        return go;
     }
 
     void InitPanel()
@@ -134,13 +134,13 @@ public class mainControl : MonoBehaviour
             indextag = 1;
             m_camera.GetComponent<cameraFollow>().m_jiangliBg.gameObject.SetActive(true);
 
-            count_reward_daimond = count_reward_daimond + 1;
+            count_reward_diamond = count_reward_diamond + 1;
 
-            if (count_reward_daimond > 10)
+            if (count_reward_diamond > 10)
             {
                 indextag = 2;
 
-                count_reward_daimond = 0;
+                count_reward_diamond = 0;
 
                 colorConfig();
 

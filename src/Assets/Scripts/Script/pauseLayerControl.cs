@@ -80,7 +80,7 @@ public class pauseLayerControl : MonoBehaviour
         m_btnMainMenu.transform.Find("img_choose").gameObject.SetActive(false);
         transform.parent.GetComponent<RollyCanvas>().getPlayer().setPauseBgPos();
         transform.parent.gameObject.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().setGameStart(true);
-        Global.collierTag = true;
+        Global.colliderTag = true;
         Global.rotateTag = true;
 
         transform.gameObject.SetActive(false);
@@ -107,7 +107,7 @@ public class pauseLayerControl : MonoBehaviour
        mainObj.GetComponent<mainControl>().m_sphere.gameObject.SetActive(false);
         mainObj.GetComponent<mainControl>().m_sphere.GetComponent<SphereControl>().getFj().SetActive(false);
         mainObj.GetComponent<mainControl>().m_sphere.GetComponent<SphereControl>().stopAllEffects();
-        Global.collierTag = true;
+        Global.colliderTag = true;
         transform.parent.GetComponent<RollyCanvas>().getPlayer().OnBack(null);
         transform.gameObject.SetActive(false);
     }

@@ -18,7 +18,7 @@ public class playLayerControl : MonoBehaviour {
     private Text m_txtEnergy ;
 
     private GameObject m_objDiamondGroup ;
-    private GameObject m_objOPtGroup ;
+    private GameObject m_objOptGroup ;
     private GameObject m_objBestGroup ;
 
     private GameObject m_speed_up_tip ;
@@ -58,7 +58,7 @@ public class playLayerControl : MonoBehaviour {
     private void InitUI()
     {
         m_objDiamondGroup = transform.Find("Diamond").gameObject;
-        m_objOPtGroup = transform.Find("optGroup").gameObject;
+        m_objOptGroup = transform.Find("optGroup").gameObject;
         m_objBestGroup = transform.Find("groupBest").gameObject;
         m_speed_up_tip = transform.Find("speed/font_speed").gameObject;
 
@@ -128,14 +128,14 @@ public class playLayerControl : MonoBehaviour {
 
     }
 
-    void IsdisplayNewRecord(bool _bTag)
+    void IsDisplayNewRecord(bool _bTag)
     {
         m_objBestGroup.transform.Find("new_record").gameObject.SetActive(_bTag);
     }
 
     public void IsDisplayOpt(bool _bTag)
     {
-        m_objOPtGroup.SetActive(_bTag);
+        m_objOptGroup.SetActive(_bTag);
     }
 
     public void IsDisplayBtnPause(bool _bTag)
@@ -235,10 +235,10 @@ public class playLayerControl : MonoBehaviour {
             Energy_time -= 0.017f * Time.deltaTime * 60;
             m_txtEnergy.text = string.Format("{0:F2}", Energy_time);
             transform.parent.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().energy_effect.SetActive(true);
-            Global.collierTag = false;
+            Global.colliderTag = false;
             if (Energy_time <= 0)
             {
-                Global.collierTag = true;
+                Global.colliderTag = true;
                 transform.parent.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().energy_effect.SetActive(false);
                 transform.parent.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().effect_hudun_bao.SetActive(false);
                 transform.parent.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().effect_hudun_bao.SetActive(true);
@@ -372,10 +372,10 @@ public class playLayerControl : MonoBehaviour {
 
     public void SetBestScore()
     {
-        int com = PlayerPrefs.GetInt("HisScore");
-        if (com < Global.score)
+        int bestScore = PlayerPrefs.GetInt("HisScore");
+        if (bestScore < Global.score)
         {
-            IsdisplayNewRecord(true);
+            IsDisplayNewRecord(true);
             PlayerPrefs.SetInt("HisScore", Global.score);
             SetYellowScore(Global.score);
 
@@ -386,8 +386,8 @@ public class playLayerControl : MonoBehaviour {
         }
         else
         {
-            IsdisplayNewRecord(false);
-            SetYellowScore(com);
+            IsDisplayNewRecord(false);
+            SetYellowScore(bestScore);
         }
 
 
@@ -428,7 +428,7 @@ public class playLayerControl : MonoBehaviour {
         transform.parent.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().effect_hudun_bao.SetActive(false);
         getSpeedTip().SetActive(false);
         transform.parent.GetComponent<RollyCanvas>().getMainControl().resetMain();
-        m_objOPtGroup.SetActive(false);
+        m_objOptGroup.SetActive(false);
         m_objBestGroup.SetActive(false);
         Global.moveCount = 0;
 
@@ -452,7 +452,7 @@ public class playLayerControl : MonoBehaviour {
         transform.parent.gameObject.GetComponent<RollyCanvas>().getPause().SetActive(true);
         transform.parent.gameObject.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().setGameStart(false);
         transform.parent.gameObject.GetComponent<RollyCanvas>().m_sphere.GetComponent<SphereControl>().m_down = false;
-        Global.collierTag = false;
+        Global.colliderTag = false;
         transform.parent.gameObject.GetComponent<RollyCanvas>().getPause().gameObject.GetComponent<pauseLayerControl>().OnPause(null);
 
     }

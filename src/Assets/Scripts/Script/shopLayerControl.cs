@@ -47,9 +47,9 @@ public class shopLayerControl : MonoBehaviour
 
     private bool reloadtag;
 
-    private bool addDimondeTag;
+    private bool addDiamondTag;
 
-    private int cur_unlcok_shop_index = -1;
+    private int cur_unlock_shop_index = -1;
 
     private void Awake()
     {
@@ -147,26 +147,26 @@ public class shopLayerControl : MonoBehaviour
 
     private void onLockDiamond()
     {
-        if(cur_unlcok_shop_index==-1)
+        if(cur_unlock_shop_index==-1)
         {
             return;
 
         }
         int diamond = PlayerPrefs.GetInt("Diamond");
-        if (diamond < Convert.ToInt16(shopList[cur_unlcok_shop_index].buy))
+        if (diamond < Convert.ToInt16(shopList[cur_unlock_shop_index].buy))
         {
             DiamondNotEnoughTip();
             return;
         }
 
 
-        if (diamond >= Convert.ToInt16(shopList[cur_unlcok_shop_index].buy))
+        if (diamond >= Convert.ToInt16(shopList[cur_unlock_shop_index].buy))
         {
-            PlayerPrefs.SetInt("Diamond",diamond-Convert.ToInt16(shopList[cur_unlcok_shop_index].buy));
+            PlayerPrefs.SetInt("Diamond",diamond-Convert.ToInt16(shopList[cur_unlock_shop_index].buy));
             setAllLockNotChoose();
             setAllUnlockNotChoosed();
-            setChoosed(curChoosedLock, cur_unlcok_shop_index);
-            cur_unlcok_shop_index = -1;
+            setChoosed(curChoosedLock, cur_unlock_shop_index);
+            cur_unlock_shop_index = -1;
             DisplayDiamond();
         }
      
@@ -183,16 +183,16 @@ public class shopLayerControl : MonoBehaviour
 
     private void OnAdvCountFinished()
     {
-        Debug.LogError("cur_unlcok_shop_index:"+ cur_unlcok_shop_index);
-        int tempCount = PlayerPrefs.GetInt(shopList[cur_unlcok_shop_index].id + "_count");
-        if (Convert.ToInt16(shopList[cur_unlcok_shop_index].num) > tempCount)
+        Debug.LogError("cur_unlock_shop_index:"+ cur_unlock_shop_index);
+        int tempCount = PlayerPrefs.GetInt(shopList[cur_unlock_shop_index].id + "_count");
+        if (Convert.ToInt16(shopList[cur_unlock_shop_index].num) > tempCount)
         {
-            PlayerPrefs.SetInt(shopList[cur_unlcok_shop_index].id + "_count", tempCount + 1);
-            if (Convert.ToInt16(shopList[cur_unlcok_shop_index].num) == tempCount + 1)
+            PlayerPrefs.SetInt(shopList[cur_unlock_shop_index].id + "_count", tempCount + 1);
+            if (Convert.ToInt16(shopList[cur_unlock_shop_index].num) == tempCount + 1)
             {
                 setAllLockNotChoose();
                 setAllUnlockNotChoosed();
-                Debug.LogError("cur_unlcok_shop_index:" + cur_unlcok_shop_index);
+                Debug.LogError("cur_unlock_shop_index:" + cur_unlock_shop_index);
                 reloadtag = true;
             }          
         }
@@ -234,7 +234,7 @@ public class shopLayerControl : MonoBehaviour
 
         setAllUnlockNotChoosed();
         setAllLockNotChoose();
-        cur_unlcok_shop_index = -1;
+        cur_unlock_shop_index = -1;
 
         img_mask.gameObject.SetActive(true);
 
@@ -292,14 +292,14 @@ public class shopLayerControl : MonoBehaviour
             }
         }
 
-        int _i = UnityEngine.Random.Range(0, arr.Count);
+        int randomIndex = UnityEngine.Random.Range(0, arr.Count);
 
       
         img_mask.gameObject.SetActive(false);
 
-        int index = (countCurIndex()-1)*_rowNum * _colNum + Convert.ToInt16(arr[_i]);
+        int index = (countCurIndex()-1)*_rowNum * _colNum + Convert.ToInt16(arr[randomIndex]);
 
-        setChoosed(curPage.transform.GetChild(Convert.ToInt16(arr[_i])).gameObject, index);
+        setChoosed(curPage.transform.GetChild(Convert.ToInt16(arr[randomIndex])).gameObject, index);
         
         arr.Clear();
 
@@ -376,7 +376,7 @@ public class shopLayerControl : MonoBehaviour
                 setAllUnlockNotChoosed();
                 ob.transform.Find("img_lock_choose").gameObject.SetActive(true);
                 curChoosedLock = ob;
-                cur_unlcok_shop_index = index;
+                cur_unlock_shop_index = index;
                 handleLockBtnDisplay(index);
 
 
@@ -430,12 +430,12 @@ public class shopLayerControl : MonoBehaviour
         if ((shopList[((countCurIndex() - 1) * (_rowNum * _colNum))].type) == "1")
         {
 
-            if (cur_unlcok_shop_index == -1)
+            if (cur_unlock_shop_index == -1)
             {
                 m_unlock_diamond.gameObject.SetActive(false);
                
             }
-            else if (cur_unlcok_shop_index >= 0 && cur_unlcok_shop_index <= 8)
+            else if (cur_unlock_shop_index >= 0 && cur_unlock_shop_index <= 8)
             {          
             }
 
@@ -449,14 +449,14 @@ public class shopLayerControl : MonoBehaviour
         if (shopList[((countCurIndex() - 1) * (_rowNum * _colNum))].type == "2")
         {          
 
-            if (cur_unlcok_shop_index == -1)
+            if (cur_unlock_shop_index == -1)
             {
                 m_btn_advCount.gameObject.SetActive(false);
                
             }
-            else if (cur_unlcok_shop_index >= 9 && cur_unlcok_shop_index <= 17)
+            else if (cur_unlock_shop_index >= 9 && cur_unlock_shop_index <= 17)
             {
-                int tempCount = Convert.ToInt16(shopList[cur_unlcok_shop_index].num) - PlayerPrefs.GetInt(shopList[cur_unlcok_shop_index].id + "_count");
+                int tempCount = Convert.ToInt16(shopList[cur_unlock_shop_index].num) - PlayerPrefs.GetInt(shopList[cur_unlock_shop_index].id + "_count");
                 m_btn_advCount.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}", tempCount);
             }
             
@@ -548,7 +548,7 @@ public class shopLayerControl : MonoBehaviour
 
         if (shopList[index].model.Contains("rgb"))
         {
-            Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().SetMateriaByName("Materials/feinier");
+            Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().SetMaterialByName("Materials/feinier");
             PlayerPrefs.SetString("mat_route", "Materials/feinier"); ;
             PlayerPrefs.SetString("mat_type", shopList[index].model); ;
 
@@ -556,7 +556,7 @@ public class shopLayerControl : MonoBehaviour
         }
         else
         {
-            Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().SetMateriaByName("Materials/zhifeiji");
+            Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().SetMaterialByName("Materials/zhifeiji");
             Texture newTexture = Resources.Load<Texture>("sprite/airplane/" + shopList[index].model);
             Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().setAirPlaneTexture(newTexture);
 
@@ -575,7 +575,7 @@ public class shopLayerControl : MonoBehaviour
     {
        
         Debug.Log("OnBack");
-        cur_unlcok_shop_index = -1;
+        cur_unlock_shop_index = -1;
  
         m_pageView.GetComponent<PageView>().clearPageAndList();
 
@@ -603,17 +603,17 @@ public class shopLayerControl : MonoBehaviour
 
   
 
-    private void onFinied()
+    private void onFinished()
     {     
 
-        Debug.LogError("<<<<<onFinied<<<<<<");
-        addDimondeTag = true;
+        Debug.LogError("<<<<<onFinished<<<<<<");
+        addDiamondTag = true;
 
     }
 
     private void OnAdv(GameObject ob)
     {
-        MainGame.ADManager.instance.ShowRewardAds(onFinied, null);
+        MainGame.ADManager.instance.ShowRewardAds(onFinished, null);
        
         Debug.LogError("<<<<<<<OnAdv<<<<<<<<");
        
@@ -624,22 +624,22 @@ public class shopLayerControl : MonoBehaviour
     {
         if (reloadtag)
         {
-            setChoosed(curChoosedLock, cur_unlcok_shop_index);
-            cur_unlcok_shop_index = -1;
+            setChoosed(curChoosedLock, cur_unlock_shop_index);
+            cur_unlock_shop_index = -1;
             reloadtag = false;
 
         }
 
-        if (addDimondeTag)
+        if (addDiamondTag)
         {
-            Debug.LogError("<<<<<<addDimondeTag<<<<<<<");
+            Debug.LogError("<<<<<<addDiamondTag<<<<<<<");
             PlayerPrefs.SetInt("Diamond", PlayerPrefs.GetInt("Diamond") + 50);
             Camera.main.gameObject.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().m_canvas.GetComponent<RollyCanvas>().getBeginer().DisplayDiamond();
 
             DisplayDiamond();
             getDiamondEffect.SetActive(false);
             getDiamondEffect.SetActive(true);
-            addDimondeTag = false;
+            addDiamondTag = false;
         }
        
     }
