@@ -50,8 +50,7 @@ public class SphereControl : MonoBehaviour {
 	}
 	Color splitString(string rgbString){
 		string[] strArr  = rgbString.Split ('_');
-		Color color = new Color (float.Parse (strArr [1]) / 255, float.Parse (strArr [2]) / 255, float.Parse (strArr [3]) / 255, 1);
-		return color;
+		return new Color (float.Parse (strArr [1]) / 255, float.Parse (strArr [2]) / 255, float.Parse (strArr [3]) / 255, 1);
 	}
 
 	void setFj(){
@@ -71,7 +70,7 @@ public class SphereControl : MonoBehaviour {
 	{
 		var renderer = m_fj.GetComponent<Renderer>();
 		Material newMat = Resources.Load<Material>(matName);   
-		Material oldMat = renderer.sharedMaterial as Material;
+		Material oldMat = renderer.sharedMaterial;
 		Material material = new Material(newMat);
 		material.SetTexture ("_MainTex",oldMat.GetTexture("_MainTex"));
 		renderer.material = material;
@@ -79,7 +78,7 @@ public class SphereControl : MonoBehaviour {
 
 	public void setAirPlaneTexture(Texture tx){
 		
-		(m_fj.GetComponent<MeshRenderer> ().sharedMaterial as Material).mainTexture = tx;
+		m_fj.GetComponent<MeshRenderer> ().sharedMaterial.mainTexture = tx;
 	}
 	public void setAirPlaneColor(Color _color){
 		m_fj.GetComponent<Renderer>().material.SetVector("_color",_color);

@@ -32,7 +32,7 @@ public class UIAtlasFontNumber : MonoBehaviour {
 		if (numbers.Count > m_images.Count) {
 			int addCount = numbers.Count - m_images.Count;
 			for (int i = 0; i < addCount; ++i) {
-				GameObject obj = GameObject.Instantiate (m_prefab, this.transform) as GameObject;
+				GameObject obj = GameObject.Instantiate (m_prefab, this.transform);
 				obj.transform.localPosition = new Vector3 (startX + m_images.Count * m_fontWidth, 0, 0);
 				Image image = obj.GetComponent<Image> ();
 				m_images.Add (image);

@@ -43,11 +43,11 @@ public class mainControl : MonoBehaviour
     }
     void Start()
     {
-        m_PlaneChild = (GameObject)Resources.Load("prefabs/Plane_0"); ;
-        m_PlaneChild_D = (GameObject)Resources.Load("prefabs/Plane_D"); ;
+        m_PlaneChild = (GameObject)Resources.Load("prefabs/Plane_0");
+        m_PlaneChild_D = (GameObject)Resources.Load("prefabs/Plane_D");
 
-        m_cube = (GameObject)Resources.Load("prefabs/xwcj_cj_02"); ;
-        m_module = (GameObject)Resources.Load("prefabs/PlaneModule"); ;
+        m_cube = (GameObject)Resources.Load("prefabs/xwcj_cj_02");
+        m_module = (GameObject)Resources.Load("prefabs/PlaneModule");
         m_module_D = (GameObject)Resources.Load("prefabs/PlaneModule_D"); 
 
 

@@ -534,8 +534,7 @@ public class shopLayerControl : MonoBehaviour
     private Color splitString(string rgbString)
     {
         string [] strArr = rgbString.Split('_');
-        Color temp = new Color(float.Parse(strArr[1])/255, float.Parse(strArr[2])/255, float.Parse(strArr[3])/255,1);
-        return temp;
+        return new Color(float.Parse(strArr[1])/255, float.Parse(strArr[2])/255, float.Parse(strArr[3])/255,1);
 
     }
 
@@ -549,8 +548,8 @@ public class shopLayerControl : MonoBehaviour
         if (shopList[index].model.Contains("rgb"))
         {
             Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().SetMaterialByName("Materials/feinier");
-            PlayerPrefs.SetString("mat_route", "Materials/feinier"); ;
-            PlayerPrefs.SetString("mat_type", shopList[index].model); ;
+            PlayerPrefs.SetString("mat_route", "Materials/feinier");
+            PlayerPrefs.SetString("mat_type", shopList[index].model);
 
             Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().setAirPlaneColor(splitString(shopList[index].model));
         }
@@ -560,8 +559,8 @@ public class shopLayerControl : MonoBehaviour
             Texture newTexture = Resources.Load<Texture>("sprite/airplane/" + shopList[index].model);
             Camera.main.GetComponent<cameraFollow>().m_Sphere.GetComponent<SphereControl>().setAirPlaneTexture(newTexture);
 
-            PlayerPrefs.SetString("mat_route", "Materials/zhifeiji"); ;
-            PlayerPrefs.SetString("mat_type", shopList[index].model); ;
+            PlayerPrefs.SetString("mat_route", "Materials/zhifeiji");
+            PlayerPrefs.SetString("mat_type", shopList[index].model);
         }
 
 
